@@ -1,0 +1,10 @@
+/*
+ * An empty Singleton component that hosts the coroutines Run starts.
+ */
+namespace RuntimeUtils
+{
+    public class CoroutineHelper : Singleton<CoroutineHelper>
+    {
+        
+    }
+}
