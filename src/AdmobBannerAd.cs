@@ -4,7 +4,7 @@ public class AdmobBannerAd : MonoBehaviour
 {
 	void Start () 
     {
-	
+		AdmobAd.Instance().LoadBannerAd(AdmobAd.BannerAdType.SMART_BANNER, AdmobAd.AdLayout.BOTTOM_CENTER, true);
 	}
 	
 	// Update is called once per frame

@@ -634,7 +634,7 @@ public class MCar : MonoBehaviour {
 		{
 			
 			Powerups p = collider.GetComponent<Powerups>();
-			if(p.pupType == Powerups.powerupTypes.nitro)
+			if(p.pupType == Powerups.powerupType.Nitro)
 			{
 				if(nitro <= 99)
 				{

@@ -1,0 +1,6 @@
+/*
+ * The screen shown when the player loses the race. Only the BaseScreen behaviour.
+ */
+public class RaceLostScreen : BaseScreen
+{
+}

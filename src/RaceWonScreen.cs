@@ -1,0 +1,6 @@
+/*
+ * The screen shown when the player wins the race. Only the BaseScreen behaviour.
+ */
+public class RaceWonScreen : BaseScreen
+{
+}

@@ -1,0 +1,6 @@
+/*
+ * The menu's first screen. Only the BaseScreen behaviour.
+ */
+public class StartScreen : BaseScreen
+{
+}
