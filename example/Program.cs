@@ -85,6 +85,7 @@ namespace Example
 				if (text.text.Length > 0 && text.transform.parent.GetComponent<BaseScreen>()) texts.Add(text.text);
 			string s = string.Format(CultureInfo.InvariantCulture, "t={0:F2} level {1} | screens: {2}", Time.time, Application.loadedLevel, string.Join(", ", screens));
 			if (texts.Count > 0) s += " | HUD: " + string.Join(", ", texts);
+			if (Globals.paused()) s += " | paused";
 			if (Application.loadedLevel > 0 && Globals._raceData)
 			{
 				MCar car = Globals._raceData.players[0];
