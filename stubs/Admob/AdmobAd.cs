@@ -43,10 +43,9 @@ public class AdmobAd
 		else AdmobAdAgent.Raise(AdmobAdAgent.OnReceiveAdInterstitial);
 	}
 
-	/// <summary>Shows a loaded interstitial; the user closes it at once.</summary>
+	/// <summary>Shows an interstitial, as the plug-in keeps one ready; the user closes it at once.</summary>
 	public void ShowInterstitialAd()
 	{
-		if (!InterstitialLoaded) return;
 		InterstitialLoaded = false;
 		AdmobAdAgent.Raise(AdmobAdAgent.OnPresentScreenInterstitial);
 		AdmobAdAgent.Raise(AdmobAdAgent.OnDismissScreenInterstitial);
