@@ -161,6 +161,8 @@ namespace UnityEngine
 			public override int GetHashCode() { return RuntimeHelpers.GetHashCode(a) * 31 + RuntimeHelpers.GetHashCode(b); }
 		}
 
+		struct Message { public Collider to; public string name; public object arg; }
+
 		static readonly List<BoxCollider> _colliders = new List<BoxCollider>();
 		static readonly List<Rigidbody> _bodies = new List<Rigidbody>();
 		static int _cachedFrame = -1;
@@ -246,8 +248,7 @@ namespace UnityEngine
 					owners[i] = _colliders[i].Body();
 				}
 			// Messages go out after the pass, so the scripts' reactions do not disturb it.
-			List<KeyValuePair<Collider, object>> messages = new List<KeyValuePair<Collider, object>>();
-			List<string> names = new List<string>();
+			List<Message> messages = new List<Message>();
 			for (int i = 0; i < n; i++)
 				for (int j = i + 1; j < n; j++)
 				{
@@ -263,16 +264,14 @@ namespace UnityEngine
 					bool first = !_overlaps.Contains(p);
 					if (trigger && !first) continue;
 					string name = trigger ? "OnTriggerEnter" : first ? "OnCollisionEnter" : "OnCollisionStay";
-					messages.Add(new KeyValuePair<Collider, object>(a, trigger ? b : MakeCollision(boxes[i], bi, boxes[j], bj)));
-					messages.Add(new KeyValuePair<Collider, object>(b, trigger ? a : MakeCollision(boxes[j], bj, boxes[i], bi)));
-					names.Add(name);
-					names.Add(name);
+					messages.Add(new Message { to = a, name = name, arg = trigger ? (object)b : MakeCollision(boxes[i], bi, boxes[j], bj) });
+					messages.Add(new Message { to = b, name = name, arg = trigger ? (object)a : MakeCollision(boxes[j], bj, boxes[i], bi) });
 				}
 			HashSet<Pair> last = _overlaps;
 			_overlaps = _nextOverlaps;
 			_nextOverlaps = last;
 			_nextOverlaps.Clear();
-			for (int k = 0; k < messages.Count; k++) Notify(messages[k].Key, names[k], messages[k].Value);
+			foreach (Message m in messages) Notify(m.to, m.name, m.arg);
 		}
 
 		static Collision MakeCollision(Box own, Rigidbody mine, Box other, Rigidbody theirs)
