@@ -9,9 +9,11 @@ namespace Tests
 {
 	public class RaceTests
 	{
+		/// <summary>Starts the game on the menu, as the player does, then starts a race on the level.</summary>
 		public static void StartRace(int level)
 		{
-			Game.Fresh(level);
+			Game.Fresh(0);
+			Game.Load(level);
 			Game.Click("InGameManager.StartRace");
 			Game.Wait(5);
 		}
@@ -55,7 +57,6 @@ namespace Tests
 		[Fact]
 		public void MusicButtonMutesTheSongAndTheHudFollows()
 		{
-			Game.Fresh(0);
 			StartRace(1);
 			Game.Click("InGameManager.ToggleMusic");
 			Assert.Equal(0, GameObject.Find("Song(Clone)").GetComponent<AudioSource>().volume);
