@@ -33,6 +33,7 @@ namespace Example
 		public static void Start()
 		{
 			Engine.SceneBuilder = Scenes.Build;
+			Engine.LevelCount = Scenes.LevelCount;
 			Application.LoadLevel(0);
 			Engine.Frame(FrameLength);
 		}
