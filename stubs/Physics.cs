@@ -19,6 +19,8 @@ namespace UnityEngine
 		public bool isTrigger;
 		public PhysicMaterial material = new PhysicMaterial();
 
+		public Collider() { Physics._added++; }
+
 		/// <summary>The Rigidbody on this object or the nearest ancestor, or null.</summary>
 		internal Rigidbody Body()
 		{
@@ -43,6 +45,8 @@ namespace UnityEngine
 		public Vector3 velocity, angularVelocity, centerOfMass;
 		public bool isKinematic;
 		Vector3 _accel, _angularAccel;
+
+		public Rigidbody() { Physics._added++; }
 
 		internal Vector3 WorldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
@@ -165,28 +169,24 @@ namespace UnityEngine
 
 		static readonly List<BoxCollider> _colliders = new List<BoxCollider>();
 		static readonly List<Rigidbody> _bodies = new List<Rigidbody>();
-		static int _cachedFrame = -1;
-		static float _cachedTime = -1f;
+		internal static int _added;
+		static int _collected = -1;
 		static HashSet<Pair> _overlaps = new HashSet<Pair>(), _nextOverlaps = new HashSet<Pair>();
 
-		/// <summary>Lists the colliders and bodies on active objects; at most once per fixed step and frame unless forced.</summary>
+		/// <summary>Lists the colliders and bodies, active or not: each step, and when one has been added since.</summary>
 		static void Collect(bool force)
 		{
-			if (!force && _cachedFrame == Engine.FrameCount && _cachedTime == Time.fixedTime) return;
-			_cachedFrame = Engine.FrameCount;
-			_cachedTime = Time.fixedTime;
+			if (!force && _collected == _added) return;
+			_collected = _added;
 			_colliders.Clear();
 			_bodies.Clear();
 			foreach (GameObject go in Engine.Objects())
-			{
-				if (!go.activeInHierarchy) continue;
 				foreach (Component c in go._components)
 				{
 					if (c._destroyed) continue;
 					if (c is BoxCollider) _colliders.Add((BoxCollider)c);
 					else if (c is Rigidbody) _bodies.Add((Rigidbody)c);
 				}
-			}
 		}
 
 		static bool Live(Component c) { return !c._destroyed && c.gameObject.activeInHierarchy; }
