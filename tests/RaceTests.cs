@@ -10,7 +10,7 @@ namespace Tests
 	public class RaceTests
 	{
 		/// <summary>Starts the game on the menu, as the player does, then starts a race on the level.</summary>
-		public static void StartRace(int level)
+		internal static void StartRace(int level)
 		{
 			Game.Fresh(0);
 			Game.Load(level);
