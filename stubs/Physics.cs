@@ -254,6 +254,7 @@ namespace UnityEngine
 				{
 					Rigidbody bi = owners[i], bj = owners[j];
 					BoxCollider a = _colliders[i], b = _colliders[j];
+					// Colliders of one body, or two without one (ground, walls, triggers), send nothing to each other.
 					if (ReferenceEquals(bi, bj) || !Live(a) || !Live(b)) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					// Collisions need a moving body; two kinematic bodies or a kinematic one on static ground stay silent.
