@@ -10,7 +10,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Acceleration }
 
 	public sealed class PhysicMaterial { public float dynamicFriction = 0.6f; }
 
@@ -52,23 +52,14 @@ namespace UnityEngine
 
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
 		{
-			bool perMass = mode == ForceMode.Force || mode == ForceMode.Impulse;
+			bool perMass = mode == ForceMode.Force;
 			Vector3 linear = perMass ? force / mass : force;
 			// Torque about the centre of mass, through the box inertia (per unit mass when not perMass).
 			Quaternion r = transform.rotation;
 			Vector3 local = Quaternion.Inverse(r) * Vector3.Cross(position - WorldCenterOfMass, force);
 			Vector3 inertia = UnitInertia() * (perMass ? mass : 1f);
-			Vector3 angular = r * new Vector3(local.x / inertia.x, local.y / inertia.y, local.z / inertia.z);
-			if (mode == ForceMode.Impulse || mode == ForceMode.VelocityChange)
-			{
-				velocity += linear;
-				angularVelocity += angular;
-			}
-			else
-			{
-				_accel += linear;
-				_angularAccel += angular;
-			}
+			_accel += linear;
+			_angularAccel += r * new Vector3(local.x / inertia.x, local.y / inertia.y, local.z / inertia.z);
 		}
 
 		public Vector3 GetPointVelocity(Vector3 worldPoint)

@@ -2,12 +2,11 @@
  * Stand-in for Unity's Transform: a parent and children, local position, rotation and scale, and
  * the world values and conversions derived from them.
  */
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public sealed class Transform : Component, IEnumerable
+	public sealed class Transform : Component
 	{
 		internal readonly List<Transform> _children = new List<Transform>();
 		private Transform _parent;
@@ -37,9 +36,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
-		public int childCount { get { return _children.Count; } }
-		public Transform GetChild(int index) { return _children[index]; }
-		public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
 		public Transform FindChild(string childName)
 		{
