@@ -105,7 +105,7 @@ namespace Tests
 			Advertisement.Result = ShowResult.Failed;
 			Game.Click("VehicleSelectScreen.UnlockTexture");
 			Advertisement.Result = ShowResult.Finished;
-			AdvertManager.Instance.ShowUnityAdvertisement(Example.Scenes.Get<StartScreen>(Game.Find<MenuManager>(), "_startScreen"), "rewardedVideo");
+			AdvertManager.Instance.ShowUnityAdvertisement(Game.Get<StartScreen>(Game.Find<MenuManager>(), "_startScreen"), "rewardedVideo");
 			Assert.True(Example.Scenes.Skins.Skins[2].Locked);
 			Assert.True(UnlockShown());
 		}
@@ -177,7 +177,7 @@ namespace Tests
 			for (int i = 0; i < 60 * 60 && laps < 2; i++)
 			{
 				Game.Wait(1f / 60f);
-				int wp = Example.Scenes.Get<int>(Game.Find<FlyCam>(), "currentWaypoint");
+				int wp = Game.Get<int>(Game.Find<FlyCam>(), "currentWaypoint");
 				if (wp < last) laps++;
 				last = wp;
 			}
