@@ -1,7 +1,8 @@
 /*
  * The console host: plays the Unity player's part. It registers the scene builder, loads level 0,
  * then reads commands from standard input (click TYPE.METHOD [number], hold KEY, release KEY,
- * wait SECONDS) and after each prints one status line of what the screen shows.
+ * wait SECONDS) and after each prints one status line of what the screen shows and the speakers
+ * play. Saved data (PlayerPrefs) is kept in playerprefs.txt in the working directory.
  */
 using System;
 using System.Collections.Generic;
@@ -18,6 +19,7 @@ namespace Example
 
 		public static void Main()
 		{
+			Engine.PlayerPrefsFile = "playerprefs.txt";
 			Start();
 			Console.WriteLine(Status());
 			string line;
@@ -29,12 +31,13 @@ namespace Example
 			}
 		}
 
-		/// <summary>Registers the scene builder and loads the menu, as the player starts.</summary>
+		/// <summary>Registers the scene builder, loads the menu and runs the frame that starts its scripts, as the player starts.</summary>
 		public static void Start()
 		{
 			Engine.SceneBuilder = Scenes.Build;
 			Engine.LevelCount = Scenes.LevelCount;
 			Application.LoadLevel(0);
+			Engine.Frame(FrameLength);
 			Engine.Frame(FrameLength);
 		}
 
@@ -87,6 +90,12 @@ namespace Example
 			string s = string.Format(CultureInfo.InvariantCulture, "t={0:F2} level {1} | screens: {2}", Time.time, Application.loadedLevel, string.Join(", ", screens));
 			if (texts.Count > 0) s += " | HUD: " + string.Join(", ", texts);
 			if (Globals.paused()) s += " | paused";
+			if (UnityEngine.Object.FindObjectOfType<VehicleSelectScreen>())
+			{
+				s += " | skin " + Scenes.CarMaterial.mainTexture.name;
+				foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
+					if (button.name == "UnlockButton") s += " unlock";
+			}
 			if (Application.loadedLevel > 0 && Globals._raceData)
 			{
 				MCar car = Globals._raceData.players[0];
@@ -95,6 +104,11 @@ namespace Example
 			foreach (Camera cam in UnityEngine.Object.FindObjectsOfType<Camera>())
 				if (cam.enabled)
 				s += string.Format(CultureInfo.InvariantCulture, " | camera {0} fov {1:F1}", cam.transform.position, cam.fov);
+			List<string> sounds = new List<string>();
+			foreach (AudioClip clip in Engine.SoundsStarted)
+				if (!sounds.Contains(clip.name)) sounds.Add(clip.name);
+			Engine.SoundsStarted.Clear();
+			if (sounds.Count > 0) s += " | sounds: " + string.Join(", ", sounds);
 			return s;
 		}
 	}

@@ -42,11 +42,12 @@ namespace UnityEngine
 		public void Play()
 		{
 			_playing = clip != null;
+			if (_playing) Engine.SoundsStarted.Add(clip);
 			_endTime = Time.time + (clip != null ? clip.length : 0f);
 		}
 		public void Stop() { _playing = false; }
 		public void Pause() { _playing = false; }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { LastOneShot = oneShot; }
+		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { LastOneShot = oneShot; if (oneShot != null) Engine.SoundsStarted.Add(oneShot); }
 	}
 
 	public sealed class Camera : Behaviour

@@ -1,6 +1,6 @@
 /*
  * Stand-in for Unity's static services: simulated Time, Application (an Android phone, levels
- * loaded through Engine), in-memory PlayerPrefs, Debug to the console, Input with no keyboard,
+ * loaded through Engine), PlayerPrefs kept in memory and saved to the file the host names, Debug to the console, Input with no keyboard,
  * LayerMask with this game's layer table, Gizmos that draw nothing, and the script attributes.
  */
 using System;
@@ -34,7 +34,23 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { _ints[key] = value; }
 		public static bool HasKey(string key) { return _ints.ContainsKey(key); }
 		public static void DeleteAll() { _ints.Clear(); }
-		public static void Save() { }
+		/// <summary>Writes the keys to Engine.PlayerPrefsFile, one "key=value" a line; with no file named they stay in memory.</summary>
+		public static void Save()
+		{
+			if (Engine.PlayerPrefsFile == null) return;
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, int> pair in _ints) lines.Add(pair.Key + "=" + pair.Value);
+			System.IO.File.WriteAllLines(Engine.PlayerPrefsFile, lines);
+		}
+		internal static void Load(string path)
+		{
+			if (!System.IO.File.Exists(path)) return;
+			foreach (string line in System.IO.File.ReadAllLines(path))
+			{
+				int eq = line.LastIndexOf('=');
+				if (eq > 0) _ints[line.Substring(0, eq)] = int.Parse(line.Substring(eq + 1));
+			}
+		}
 	}
 
 	public static class Debug
