@@ -1,8 +1,10 @@
 /*
  * Stand-in for Unity's physics: gravity, rigid bodies integrated each fixed step (linear and
  * angular, inertia of the body's box collider), box colliders turned with their transforms,
- * raycasts against them, and trigger and collision messages from box overlaps. There is no
- * contact response: bodies pass through one another; what holds a car up is its wheels' forces.
+ * raycasts against them, and trigger and collision messages from box overlaps. The one contact
+ * response: a body overlapping a solid collider without a rigidbody (ground, walls) is pushed out
+ * along the axis of least overlap and loses the part of its velocity that goes into it. Bodies
+ * pass through one another; no bounce, no friction.
  */
 using System;
 using System.Collections.Generic;
@@ -259,6 +261,10 @@ namespace UnityEngine
 					messages.Add(new Message { to = a, name = name, arg = trigger ? (object)b : MakeCollision(boxes[i], bi, boxes[j], bj) });
 					messages.Add(new Message { to = b, name = name, arg = trigger ? (object)a : MakeCollision(boxes[j], bj, boxes[i], bi) });
 				}
+			for (int i = 0; i < n; i++)
+				if (owners[i] != null && !owners[i].isKinematic && !_colliders[i].isTrigger && Live(_colliders[i]))
+					for (int j = 0; j < n; j++)
+						if (owners[j] == null && !_colliders[j].isTrigger && Live(_colliders[j])) PushOut(owners[i], _colliders[i], boxes[j]);
 			HashSet<Pair> last = _overlaps;
 			_overlaps = _nextOverlaps;
 			_nextOverlaps = last;
@@ -280,6 +286,26 @@ namespace UnityEngine
 			Engine.SendToObject(self.gameObject, message, arg);
 			Rigidbody body = self.Body();
 			if (body != null && body.gameObject != self.gameObject) Engine.SendToObject(body.gameObject, message, arg);
+		}
+
+		/// <summary>Moves the body so that its collider leaves the solid box along the axis of least overlap; drops the velocity into it.</summary>
+		static void PushOut(Rigidbody body, BoxCollider collider, Box solid)
+		{
+			Box own = new Box(collider);
+			if (!Overlap(own, solid)) return;
+			Vector3 t = own.c - solid.c, normal = Vector3.zero;
+			float depth = float.PositiveInfinity;
+			for (int i = 0; i < 15; i++)
+			{
+				Vector3 axis = i < 3 ? own.Axis(i) : i < 6 ? solid.Axis(i - 3) : Vector3.Cross(own.Axis((i - 6) / 3), solid.Axis((i - 6) % 3));
+				if (axis.sqrMagnitude < 1e-6f) continue;
+				axis = axis.normalized;
+				float d = own.Radius(axis) + solid.Radius(axis) - Math.Abs(Vector3.Dot(t, axis));
+				if (d < depth) { depth = d; normal = Vector3.Dot(t, axis) < 0f ? -axis : axis; }
+			}
+			body.transform.position += normal * depth;
+			float into = Vector3.Dot(body.velocity, normal);
+			if (into < 0f) body.velocity -= normal * into;
 		}
 
 		/// <summary>Separating axis test of two oriented boxes: their 3 + 3 face axes and 9 edge cross products.</summary>

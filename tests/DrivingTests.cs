@@ -36,7 +36,7 @@ namespace Tests
 			Assert.Null(Example.Program.Execute("hold Down"));
 			Game.Wait(1.5f);
 			Assert.True(car.forwardSpeed < speed - 3);
-			Game.Wait(4);
+			Game.Wait(2);
 			Assert.True(car.forwardSpeed < -1, "speed " + car.forwardSpeed);
 			Assert.Null(Example.Program.Execute("release Down"));
 		}
@@ -72,9 +72,11 @@ namespace Tests
 			MCar car = Player();
 			Game.Drive(4);
 			Transform last = car.pData.getPrevWP(), next = car.pData.CurrentWaypoint;
+			Vector3 was = car.transform.position;
 			Game.Click("InGameManager.Respawn");
 			Vector3 at = car.transform.position;
 			Assert.True(OnLine(at, last, next));
+			Assert.True(Vector3.Distance(was, at) < 5, "from " + was + " to " + at);
 			float facing = MathExt.Atan2Deg(next.position.x - last.position.x, next.position.z - last.position.z);
 			Assert.Equal(0, Mathf.DeltaAngle(facing, car.transform.eulerAngles.y), 0);
 			Game.Drive(0.5f);
@@ -101,8 +103,9 @@ namespace Tests
 			MCar car = Player();
 			Game.Drive(4);
 			Transform last = car.pData.getPrevWP(), next = car.pData.CurrentWaypoint;
-			car.transform.position = new Vector3(10, 0.5f, -50);
+			car.transform.position = new Vector3(10, 0.5f, -46);
 			car.transform.eulerAngles = new Vector3(0, 90, 180);
+			car.rigidbody.velocity = car.rigidbody.angularVelocity = Vector3.zero;
 			Game.Wait(2);
 			Assert.False(OnLine(car.transform.position, last, next));
 			Game.Wait(1);

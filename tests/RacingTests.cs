@@ -155,8 +155,10 @@ namespace Tests
 			Assert.True(cam.position.z > -50);
 			Assert.True(cam.position.y > car.transform.position.y + 3.5f);
 
+			// Reversing down the east straight, clear of the walls.
+			car.transform.position = new Vector3(65, 0.5f, 45);
 			UniversalInput.DownKey = true;
-			Game.Wait(8);
+			Game.Wait(5);
 			UniversalInput.DownKey = false;
 			Assert.True(car.forwardSpeed < -15);
 			Assert.True(Vector3.Dot(cam.position - car.transform.position, car.transform.forward) > 0);
