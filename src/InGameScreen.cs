@@ -1,8 +1,10 @@
 /*
- * The race HUD. It raises RaceWon or RaceLost when the player's PlayerData reports the finish.
+ * The race HUD. It raises RaceWon or RaceLost when the player's PlayerData reports the finish,
+ * and RaceLost once when the player's car is out of the race (dead) before it finished.
  * After its transition in it plays the countdown sound and starts the race when the countdown
  * ends. Each frame it handles a pending pause key (pausing stops time and shows the pause panel)
- * and writes lap, position, race time (time left in a time trial) and best lap to the HUD texts.
+ * and writes lap, position (none in a time trial), race time (time left in a time trial) and best
+ * lap to the HUD texts.
  */
 using System;
 using RuntimeUtils;
@@ -37,6 +39,7 @@ public class InGameScreen : BaseScreen
 
 	private RaceData _raceData;
 	private PlayerData _playerData;
+	private bool _outOfRaceRaised;
 
 	private void Awake()
 	{
@@ -80,8 +83,14 @@ public class InGameScreen : BaseScreen
 			}
 		}
 
+		if (!_outOfRaceRaised && _raceData.players[0].dead && !_playerData.playerFinished)
+		{
+			_outOfRaceRaised = true;
+			HandleFinishedRace(false);
+		}
+
 		_lapText.text = "Lap " + Mathf.Clamp(_playerData.lap, 1, Globals.numberOfLaps) + "/" + Globals.numberOfLaps;
-		_positionText.text = "Pos " + _raceData.positions[0] + "/" + _raceData.players.Length;
+		_positionText.text = _raceData.raceType == RaceData.RaceType.TimeTrial ? "" : "Pos " + _raceData.positions[0] + "/" + _raceData.players.Length;
 		_timeText.text = MathExt.formatTime(_raceData.raceType == RaceData.RaceType.TimeTrial ? _raceData.raceTime : _playerData.raceTime);
 		_bestLapText.text = MathExt.formatTime(_playerData.bestLap);
 	}

@@ -111,8 +111,10 @@ namespace Tests
 			Assert.Equal(0, Race().raceTime);
 			Assert.Equal("00:00:00", Hud("timeText"));
 			Assert.True(Race().players[0].dead);
+			Assert.Equal("", Hud("positionText"));
 			Game.Wait(5);
 			Assert.InRange(Race().players[0].forwardSpeed, -6, 6);
+			Assert.NotNull(Game.Find<RaceLostScreen>());
 		}
 
 		[Fact]
@@ -127,13 +129,18 @@ namespace Tests
 			for (int i = 0; i < 12; i++) length += Vector3.Distance(Example.Scenes.TrackPoints[i], Example.Scenes.TrackPoints[(i + 1) % 12]);
 			Assert.Equal(length * 1.1111112f, race.trackLength, 1);
 
+			// The player crosses the line and stops: the AI cars' first lap drops it, and the race is lost.
 			Game.Click("InGameManager.StartRace");
 			Game.Wait(4.5f);
-			foreach (MCar car in race.players) Pass(car, 1);
-			for (int i = 0; i < 3; i++) Pass(race.players[i], 12);
-			Assert.True(race.players[3].dead);
-			Assert.False(race.players[2].dead);
+			UniversalInput.UpKey = true;
+			Game.Wait(3);
+			UniversalInput.UpKey = false;
+			for (int i = 0; i < 60 && !race.players[0].dead; i++) Game.Wait(1);
+			Game.Wait(2);
+			Assert.True(race.players[0].dead);
+			Assert.False(race.players[1].dead || race.players[2].dead || race.players[3].dead);
 			Assert.Equal(3, Globals.numberOfPlayers);
+			Assert.NotNull(Game.Find<RaceLostScreen>());
 		}
 
 		[Fact]
