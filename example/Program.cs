@@ -93,8 +93,7 @@ namespace Example
 			if (UnityEngine.Object.FindObjectOfType<VehicleSelectScreen>())
 			{
 				s += " | skin " + Scenes.CarMaterial.mainTexture.name;
-				foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
-					if (button.name == "UnlockButton") s += " unlock";
+				if (GameObject.Find("UnlockButton")) s += " unlock";
 			}
 			if (Application.loadedLevel > 0 && Globals._raceData)
 			{

@@ -288,19 +288,20 @@ namespace UnityEngine
 			if (body != null && body.gameObject != self.gameObject) Engine.SendToObject(body.gameObject, message, arg);
 		}
 
-		/// <summary>Moves the body so that its collider leaves the solid box along the axis of least overlap; drops the velocity into it.</summary>
+		/// <summary>If the body's collider overlaps the solid box (separating axis test), moves the body out along the axis of least overlap and drops the velocity into it.</summary>
 		static void PushOut(Rigidbody body, BoxCollider collider, Box solid)
 		{
 			Box own = new Box(collider);
-			if (!Overlap(own, solid)) return;
 			Vector3 t = own.c - solid.c, normal = Vector3.zero;
 			float depth = float.PositiveInfinity;
 			for (int i = 0; i < 15; i++)
 			{
 				Vector3 axis = i < 3 ? own.Axis(i) : i < 6 ? solid.Axis(i - 3) : Vector3.Cross(own.Axis((i - 6) / 3), solid.Axis((i - 6) % 3));
-				if (axis.sqrMagnitude < 1e-6f) continue;
+				if (axis.sqrMagnitude < 1e-8f) continue;
 				axis = axis.normalized;
 				float d = own.Radius(axis) + solid.Radius(axis) - Math.Abs(Vector3.Dot(t, axis));
+				// An axis that separates them: no overlap, nothing to push.
+				if (d < 0f) return;
 				if (d < depth) { depth = d; normal = Vector3.Dot(t, axis) < 0f ? -axis : axis; }
 			}
 			body.transform.position += normal * depth;

@@ -1,7 +1,8 @@
 /*
  * Stand-in for Unity's static services: simulated Time, Application (an Android phone, levels
- * loaded through Engine), PlayerPrefs kept in memory and saved to the file the host names, Debug to the console, Input with no keyboard,
- * LayerMask with this game's layer table, Gizmos that draw nothing, and the script attributes.
+ * loaded through Engine), PlayerPrefs kept in memory and saved to the file the host names, Debug
+ * to the console, Input with no keyboard, LayerMask with this game's layer table, Gizmos that draw
+ * nothing, and the script attributes.
  */
 using System;
 using System.Collections.Generic;
