@@ -135,16 +135,19 @@ namespace Tests
 			RaceTests.StartRace(1);
 			MCar car = Player();
 			CarCrashSnd sounds = car.transform.FindChild("CarSounds").GetComponent<CarCrashSnd>();
-			Game.Drive(3);
 			AudioSource skid = Source(car, 1);
-			car.shootSmoke(car.transform.position);
+			UniversalInput.UpKey = true;
+			Game.Wait(5);
+			Assert.False(skid.isPlaying);
+			UniversalInput.LeftKey = true;
+			Game.Wait(0.5f);
 			Assert.True(skid.isPlaying);
-			Game.Wait(0.05f);
-			car.shootSmoke(car.transform.position);
-			Game.Wait(0.05f);
+			Assert.InRange(skid.volume, 0.05f, 0.25f);
+			Game.Wait(0.4f);
 			Assert.True(skid.isPlaying);
-			Assert.InRange(skid.volume, 0.05f, 0.15f);
-			Game.Wait(0.2f);
+			Assert.InRange(skid.volume, 0.4f, 0.5f);
+			UniversalInput.LeftKey = UniversalInput.UpKey = false;
+			Game.Wait(0.5f);
 			Assert.False(skid.isPlaying);
 
 			car.transform.position = new Vector3(0, 0.5f, -31);
@@ -173,7 +176,9 @@ namespace Tests
 			Transform sphere = pickup.FindChild("Sphere");
 			Vector3 home = pickup.position;
 			float spin = sphere.eulerAngles.y;
-			Game.Drive(5);
+			UniversalInput.UpKey = true;
+			Game.Wait(5);
+			UniversalInput.UpKey = false;
 			Assert.Equal(25, car.nitro);
 			Assert.Equal(-1000, pickup.position.y);
 			Assert.Equal("nitroPickup", GameObject.Find("SoundEffects").GetComponent<AudioSource>().LastOneShot.name);
