@@ -62,12 +62,13 @@ public class CarCrashSnd : MonoBehaviour {
             if (shkripa <= 0.0f)
             {
                 AS_skid.Stop();
+                skidVol = 0;
             }
         }
 
         if(_car)
         {
-            if(_car.nitroUsing > 0)
+            if(_car.nitroUsing > 0 && Globals.soundEnabled)
             {
                 if (AS_nitro.isPlaying == false)
                     AS_nitro.Play();
@@ -131,10 +132,11 @@ public class CarCrashSnd : MonoBehaviour {
     }
 
     /// <summary>
-    /// Plays the stop clip once without checking Globals.soundEnabled.
+    /// Plays the stop clip once while Globals.soundEnabled.
     /// </summary>
     public void playNitroEmpty()
     {
-        AS_nitro.PlayOneShot(nitroStop);
+        if (Globals.soundEnabled)
+            AS_nitro.PlayOneShot(nitroStop);
     }
 }

@@ -30,7 +30,7 @@ public class Gradient : BaseVertexEffect
 
 	public override void ModifyVertices(List<UIVertex> vertexList)
 	{
-		if (!IsActive())
+		if (!IsActive() || vertexList.Count == 0)
 			return;
 
 		var count = vertexList.Count;

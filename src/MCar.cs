@@ -392,6 +392,10 @@ public class MCar : MonoBehaviour {
 			engineThrottleSource.Pause();
 			engineNoThrottleSource.Pause();
 		} else if (!Globals.introCameraView) {		
+			if (!engineThrottleSource.isPlaying) {
+				engineThrottleSource.Play();
+				engineNoThrottleSource.Play();
+			}
 		
 			if (motorInput > 0) {	
 				
@@ -566,6 +570,8 @@ public class MCar : MonoBehaviour {
 			
 			Vector3 pozi = transform.TransformPoint(0,0,_playerData.stagaznam.z*2);
 			rigidbody.isKinematic=false;
+			rigidbody.velocity = rigidbody.angularVelocity = Vector3.zero;
+			motorSpeed = 0;
 			
 			
 			RaycastHit hit;

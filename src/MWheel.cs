@@ -158,7 +158,7 @@ public class MWheel : MonoBehaviour {
 		graphic.transform.Rotate((360 * (speed / wheelCircumference)) * Time.fixedDeltaTime, 0, 0); 
 		
 		/// this is for the tire smoke, and tire sound.
-		if (Mathf.Abs(sideSlip) > 2.5f || forwardSlip > 1.5f) {
+		if (isGrounded() && (Mathf.Abs(sideSlip) > 2.5f || forwardSlip > 1.5f)) {
 			car.shootSmoke(hit.point);
 		}
 		

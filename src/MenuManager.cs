@@ -73,6 +73,7 @@ public class MenuManager : MonoBehaviour
 		}
 
 		_transitionScreen.OnFinishTransitionIn.AddListener (newScreen.Show);
+		newScreen.OnFinishTransitionIn.RemoveListener (_transitionScreen.Hide);
 		newScreen.OnFinishTransitionIn.AddListener (_transitionScreen.Hide);
 
 		_transitionScreen.Show ();

@@ -111,7 +111,7 @@ public class RaceData : MonoBehaviour {
             if (dir < -180.0f)
                 dir += 360;
             if (dir > 180.0f) 
-                dir = 360-dir;
+                dir -= 360;
             waypoints[i].GetComponent<Waypoint>().setNextDir(dir);
         }
     }

@@ -2,7 +2,7 @@
  * Lets the player cycle through the skins of a collection, puts each skin's texture on a shared
  * material, and fires one of two UnityEvents depending on whether the shown skin is locked. The
  * chosen index is read from PlayerPrefs in Awake. On disable it is saved only if the shown skin is
- * unlocked; otherwise the material reverts to the skin loaded at start. UnlockTexture asks
+ * unlocked; otherwise the material reverts to the skin last loaded or saved. UnlockTexture asks
  * AdvertManager for a rewarded ad, and the OnAdShown handler, subscribed only while enabled,
  * unlocks the current skin. The transition overrides turn the scene camera on and off, hide the
  * banner and play the "Enter" animation around the base transitions.
@@ -24,8 +24,8 @@ public class VehicleSelectScreen : BaseScreen
     [SerializeField] private UnityEvent _selectedUnlockedTexture;
     
     /// <summary>
-    /// _index is the skin now on display; _initialIndex is the one loaded in Awake, kept so the
-    /// material can be restored if the player leaves on a locked skin.
+    /// _index is the skin now on display; _initialIndex is the one loaded in Awake or last saved,
+    /// kept so the material can be restored if the player leaves on a locked skin.
     /// </summary>
     private int _index;
     private int _initialIndex;
@@ -57,16 +57,18 @@ public class VehicleSelectScreen : BaseScreen
             AdvertManager.Instance.OnAdFailed -= HandleOnOnAdFailed;
         }
 
-        // Leaving on a locked skin restores the starting texture and skips saving, so a locked
+        // Leaving on a locked skin restores the saved texture and skips saving, so a locked
         // skin is never stored as the selection.
         if (_skinCollection.Skins[_index].Locked)
         {
+            _index = _initialIndex;
             _materialToChange.mainTexture = _skinCollection.Skins[_initialIndex].Texture2D;
             return;
         }
 
         PlayerPrefs.SetInt("skin-index",_index);
         PlayerPrefs.Save();
+        _initialIndex = _index;
     }
 
     /// <summary>

@@ -79,12 +79,15 @@ namespace Tests
 			Assert.True(Vector3.Distance(was, at) < 5, "from " + was + " to " + at);
 			float facing = MathExt.Atan2Deg(next.position.x - last.position.x, next.position.z - last.position.z);
 			Assert.Equal(0, Mathf.DeltaAngle(facing, car.transform.eulerAngles.y), 0);
+			Assert.Equal(Vector3.zero, car.rigidbody.velocity);
+			Assert.Equal(0, car.motorSpeed);
 			Game.Drive(0.5f);
 			at = car.transform.position;
 			Game.Click("InGameManager.Respawn");
 			Assert.False(UniversalInput.ResetKey);
 			Assert.True(Vector3.Distance(at, car.transform.position) < 1);
 			Game.Wait(0.5f);
+			car.transform.position -= car.transform.right * 3;
 			at = car.transform.position;
 			Game.Click("InGameManager.Respawn");
 			Assert.True(Vector3.Distance(at, car.transform.position) > 1);

@@ -31,6 +31,8 @@ namespace Tests
 			Assert.Equal(255, g.Vertices[2].color.g);
 			Assert.Equal(0, g.Vertices[0].color.r);
 			Assert.Equal(0, g.Vertices[3].color.b);
+			// An element with no vertices, such as an empty text, has nothing to colour.
+			g.GetComponent<Gradient>().ModifyVertices(new System.Collections.Generic.List<UIVertex>());
 		}
 
 		[Fact]

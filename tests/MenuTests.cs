@@ -77,6 +77,21 @@ namespace Tests
 			Game.Wait(2);
 			Assert.False(PlayerPrefs.HasKey("skin-index"));
 			Assert.Same(Example.Scenes.Skins.Skins[0].Texture2D, Example.Scenes.CarMaterial.mainTexture);
+
+			// Back on the screen, the next skin follows the one put back; later the skin saved last is put back.
+			Game.Click("MenuManager.ShowVehicleSelect");
+			Game.Wait(2);
+			Game.Click("VehicleSelectScreen.NextTexture");
+			Assert.Same(Example.Scenes.Skins.Skins[1].Texture2D, Example.Scenes.CarMaterial.mainTexture);
+			Game.Click("MenuManager.ShowLevelSelect");
+			Game.Wait(2);
+			Game.Click("MenuManager.ShowVehicleSelect");
+			Game.Wait(2);
+			Game.Click("VehicleSelectScreen.NextTexture");
+			Game.Click("MenuManager.ShowLevelSelect");
+			Game.Wait(2);
+			Assert.Equal(1, PlayerPrefs.GetInt("skin-index"));
+			Assert.Same(Example.Scenes.Skins.Skins[1].Texture2D, Example.Scenes.CarMaterial.mainTexture);
 		}
 
 		[Fact]

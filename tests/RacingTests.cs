@@ -128,6 +128,8 @@ namespace Tests
 			float length = 0;
 			for (int i = 0; i < 12; i++) length += Vector3.Distance(Example.Scenes.TrackPoints[i], Example.Scenes.TrackPoints[(i + 1) % 12]);
 			Assert.Equal(length * 1.1111112f, race.trackLength, 1);
+			// Run clockwise, every corner turns the same way.
+			foreach (Transform w in race.waypoints) Assert.InRange(w.GetComponent<Waypoint>().nextDir, -90, 0.01f);
 
 			// The player crosses the line and stops: the AI cars' first lap drops it, and the race is lost.
 			Game.Click("InGameManager.StartRace");
