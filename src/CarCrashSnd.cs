@@ -18,7 +18,7 @@ public class CarCrashSnd : MonoBehaviour {
     protected AudioSource AS_skid;
     protected AudioSource AS_nitro;
 
-    protected float shkripa;
+    protected float skidTimeLeft;
     protected float skidVol;
 
     protected MCar _car;
@@ -54,12 +54,12 @@ public class CarCrashSnd : MonoBehaviour {
 
             AS_skid.volume = skidVol;
 
-            // shkripa is a countdown that each playTireSnd call resets to 0.1 s. Callers must keep
-            // calling it, or the skid stops shortly after. It only counts down while the car is on
-            // the ground.
-            shkripa -= Time.deltaTime;
+            // skidTimeLeft is a countdown that each playTireSnd call resets to 0.1 s. Callers must
+            // keep calling it, or the skid stops shortly after. It only counts down while the car
+            // is on the ground.
+            skidTimeLeft -= Time.deltaTime;
 
-            if (shkripa <= 0.0f)
+            if (skidTimeLeft <= 0.0f)
             {
                 AS_skid.Stop();
                 skidVol = 0;
@@ -116,7 +116,7 @@ public class CarCrashSnd : MonoBehaviour {
         {
             // This refresh happens on every call, even when the skid is already playing, and that
             // keeps it from timing out in Update.
-            shkripa = 0.1f;
+            skidTimeLeft = 0.1f;
 
             if (AS_skid.isPlaying == false)
             {

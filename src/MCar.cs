@@ -568,20 +568,20 @@ public class MCar : MonoBehaviour {
 			transform.eulerAngles = new Vector3(0,dir,0);
 			
 			
-			Vector3 pozi = transform.TransformPoint(0,0,_playerData.stagaznam.z*2);
+			Vector3 respawnPos = transform.TransformPoint(0,0,_playerData.stagaznam.z*2);
 			rigidbody.isKinematic=false;
 			rigidbody.velocity = rigidbody.angularVelocity = Vector3.zero;
 			motorSpeed = 0;
 			
 			
 			RaycastHit hit;
-			if( Physics.Raycast(pozi + new Vector3(0,50,0), Vector3.down, out hit ,100 ) )
+			if( Physics.Raycast(respawnPos + new Vector3(0,50,0), Vector3.down, out hit ,100 ) )
 			{
 					Debug.Log ("Hit " + hit.collider.gameObject.name);
 					transform.position = hit.point + Vector3.up;
 			}
 			else
-			transform.position = pozi;
+			transform.position = respawnPos;
 		}
 		else //hit a water obstacle, pause for a bit, return to end of last waypoint.
 		{

@@ -80,22 +80,22 @@ public class MWheel : MonoBehaviour {
 		if (Physics.Raycast(transform.position, cast, out hit, suspensionRange + wheelRadius, Globals._GroundLayer)) {
 			// this raycast is for the graphics, and for adapting the wheel movement to the terrains height.
 			
-			Vector3 rot = transform.InverseTransformDirection(parent.GetPointVelocity(hit.point));
-			float offGround = hit.distance / (suspensionRange + wheelRadius);
-			offGround = (1 - offGround);
+			Vector3 localVelocity = transform.InverseTransformDirection(parent.GetPointVelocity(hit.point));
+			float compression = hit.distance / (suspensionRange + wheelRadius);
+			compression = (1 - compression);
 			
-			Vector3 up = -cast * offGround * suspensionForce;
-			Vector3 wheelVelocity = new Vector3(rot.x, rot.y, rot.z);
+			Vector3 up = -cast * compression * suspensionForce;
+			Vector3 wheelVelocity = new Vector3(localVelocity.x, localVelocity.y, localVelocity.z);
 			wheelVelocity.z = 0;
 			wheelVelocity.x = 0;
 			
 			Vector3 damp = transform.TransformDirection(wheelVelocity) * (suspensionDamp * -1);
 			
-			float forwardDifference = rot.z - speed;
+			float forwardDifference = localVelocity.z - speed;
 			
 			float targetForwardFriction = Mathf.Lerp(forwardFriction, forwardSlipFriction, forwardSlip * forwardSlip);
 			
-			float steerFriction = Mathf.Lerp(targetForwardFriction,targetForwardFriction * offGround * 1.0f,compressionFrictionFactor);
+			float steerFriction = Mathf.Lerp(targetForwardFriction,targetForwardFriction * compression * 1.0f,compressionFrictionFactor);
 			steerFriction *= (hit.collider.material.dynamicFriction);
 			
 			usedForwardFriction = frictionSmoothing <= 0 ? steerFriction : Mathf.Lerp(usedForwardFriction, steerFriction, Time.fixedDeltaTime / frictionSmoothing);
@@ -103,18 +103,18 @@ public class MWheel : MonoBehaviour {
 			
 			forwardSlip = Mathf.Lerp(steer.magnitude / forwardSlipForce, forwardDifference / forwardSlipVelocity, forwardStiffnessFactor);
 			
-			sidewaysDifference = rot.x;
+			sidewaysDifference = localVelocity.x;
 			
 			float targetSideFriction = Mathf.Lerp(sidewaysFriction, sidewaysSlipFriction, sideSlip * sideSlip);
 			
-			float targetFriction = Mathf.Lerp(targetSideFriction,targetSideFriction * offGround * 1.0f,compressionFrictionFactor);
+			float targetFriction = Mathf.Lerp(targetSideFriction,targetSideFriction * compression * 1.0f,compressionFrictionFactor);
 			
 			usedSideFriction = frictionSmoothing <= 0 ? targetFriction : Mathf.Lerp(usedSideFriction, targetFriction, Time.fixedDeltaTime / frictionSmoothing);
 			Vector3 side = transform.TransformDirection(new Vector3(sidewaysDifference * -1, 0, 0)) * usedSideFriction;
 					
 			sideSlip = Mathf.Lerp(side.magnitude / sidewaysSlipForce, Mathf.Abs(sidewaysDifference) * -1 / sidewaysSlipVelocity, sidewaysStiffnessFactor);
 			
-			wheelVelocity = new Vector3(rot.x, rot.y, rot.z);
+			wheelVelocity = new Vector3(localVelocity.x, localVelocity.y, localVelocity.z);
 			wheelVelocity.z = 0;
 			wheelVelocity.y = 0;
 			

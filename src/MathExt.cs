@@ -72,28 +72,28 @@ public static class MathExt
 			/// <summary>
 			/// Formats in minutes,milliscond,seconds given in float in seconds
 			/// </summary>
-			public static string formatTime(float milliseconds)
+			public static string formatTime(float seconds)
 			{
-					if(milliseconds < 0)
+					if(seconds < 0)
 					{
 							return "--:--:--";
 					}
 					else
 					{
-							int _milliseconds = Mathf.FloorToInt(milliseconds*1000);
+							int milliseconds = Mathf.FloorToInt(seconds*1000);
 				
-							int sec = _milliseconds / 1000;
-							_milliseconds %= 1000;
+							int sec = milliseconds / 1000;
+							milliseconds %= 1000;
 				
 							int min = sec / 60;
 							sec %= 60;
 				
 											
-							_milliseconds = Mathf.FloorToInt(_milliseconds/10);
+							milliseconds = Mathf.FloorToInt(milliseconds/10);
 				
 							return (min < 10 ? "0" : string.Empty) + min + ":" +
 									(sec < 10 ? "0" : string.Empty) + sec + ":" +
-									(_milliseconds < 10 ? "0" : string.Empty) + _milliseconds ;				
+									(milliseconds < 10 ? "0" : string.Empty) + milliseconds ;				
 					
 					}
 			}

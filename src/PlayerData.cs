@@ -32,7 +32,7 @@ public class PlayerData : MonoBehaviour {
     void Start () {
 
 	    _raceData = GameObject.FindGameObjectWithTag ("WaypointMaster").GetComponent<RaceData> ();
-        go = GameObject.Find("DummyHelper");
+        _dummyHelper = GameObject.Find("DummyHelper");
         _car = transform.GetComponent<MCar>();
         RestartRace();
 	}
@@ -40,7 +40,7 @@ public class PlayerData : MonoBehaviour {
 
 
     public Vector3 stagaznam;
-    protected GameObject go;
+    protected GameObject _dummyHelper;
     // Update is called once per frame
     void Update () {
 	    if (currentWP) {
@@ -57,10 +57,10 @@ public class PlayerData : MonoBehaviour {
             float d = Vector2.Distance(b, a);
             float z = stagaznam.z / d;
             _destination = _lap * _raceData.waypoints.Length + prevWP_ind + z;
-            if(go!= null) {
-                go.transform.position = prevWP.position;
-                go.transform.eulerAngles = new Vector3(0, s, 0);
-                stagaznam = go.transform.InverseTransformPoint(this.transform.position);
+            if(_dummyHelper!= null) {
+                _dummyHelper.transform.position = prevWP.position;
+                _dummyHelper.transform.eulerAngles = new Vector3(0, s, 0);
+                stagaznam = _dummyHelper.transform.InverseTransformPoint(this.transform.position);
             }
         }
         if (Globals.raceIsOn) {
@@ -103,11 +103,10 @@ public class PlayerData : MonoBehaviour {
     private int getPrevWP_index() {
         if (_raceData.waypoints != null && currentWP != null) {
             int index = MathExt.IndexOf(_raceData.waypoints, currentWP);
-            int nextIndex;
-            nextIndex = index - 1;
-            if (nextIndex < 0)
-                nextIndex = _raceData.waypoints.Length - 1;
-            return nextIndex;
+            int prevIndex = index - 1;
+            if (prevIndex < 0)
+                prevIndex = _raceData.waypoints.Length - 1;
+            return prevIndex;
         }
         return -1;
     }
@@ -119,8 +118,7 @@ public class PlayerData : MonoBehaviour {
     private int getNextWP_index() {
         if (_raceData.waypoints != null && currentWP != null) {
             int index = MathExt.IndexOf(_raceData.waypoints, currentWP);
-            int nextIndex;
-            nextIndex = index + 1;
+            int nextIndex = index + 1;
             if (nextIndex >= _raceData.waypoints.Length)
                 nextIndex = 0;
             return nextIndex;

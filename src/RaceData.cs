@@ -119,14 +119,14 @@ public class RaceData : MonoBehaviour {
 
     void updatePlayerPositions() {
         for (int j = 0; j < players.Length; j++) {
-            int colonyIndex = 1;
+            int position = 1;
 
             for (int i = 0; i < players.Length; i++) {
                 if (players[j].GetComponent<PlayerData>().destination < players[i].GetComponent<PlayerData>().destination)
-                    colonyIndex++;
+                    position++;
             }
 
-            positions[j] = colonyIndex;
+            positions[j] = position;
         }
     }
 

@@ -42,8 +42,8 @@ public class VehicleSelectScreen : BaseScreen
     /// </summary>
     private void OnEnable()
     {
-        AdvertManager.Instance.OnAdShown += HandleOnOnAdShown;
-        AdvertManager.Instance.OnAdFailed += HandleOnOnAdFailed;
+        AdvertManager.Instance.OnAdShown += HandleOnAdShown;
+        AdvertManager.Instance.OnAdFailed += HandleOnAdFailed;
     }
 
     /// <summary>
@@ -53,8 +53,8 @@ public class VehicleSelectScreen : BaseScreen
     {
         if (AdvertManager.Instance != null)
         {
-            AdvertManager.Instance.OnAdShown -= HandleOnOnAdShown;
-            AdvertManager.Instance.OnAdFailed -= HandleOnOnAdFailed;
+            AdvertManager.Instance.OnAdShown -= HandleOnAdShown;
+            AdvertManager.Instance.OnAdFailed -= HandleOnAdFailed;
         }
 
         // Leaving on a locked skin restores the saved texture and skips saving, so a locked
@@ -109,9 +109,9 @@ public class VehicleSelectScreen : BaseScreen
     /// </summary>
     public void NextTexture()
     {
-        // Wraps at the end: with five skins, stepping forward from 4 gives 5, which GetCount turns
-        // into 0.
-        _index = GetCount(++_index,0, _skinCollection.Skins.Length - 1);
+        // Wraps at the end: with five skins, stepping forward from 4 gives 5, which WrapToRange
+        // turns into 0.
+        _index = WrapToRange(++_index,0, _skinCollection.Skins.Length - 1);
         SetTexture();
     }
 
@@ -120,9 +120,9 @@ public class VehicleSelectScreen : BaseScreen
     /// </summary>
     public void PreviousTexture()
     {
-        // Wraps at the start: with five skins, stepping back from 0 gives -1, which GetCount turns
-        // into 4.
-        _index = GetCount(--_index,0, _skinCollection.Skins.Length - 1);
+        // Wraps at the start: with five skins, stepping back from 0 gives -1, which WrapToRange
+        // turns into 4.
+        _index = WrapToRange(--_index,0, _skinCollection.Skins.Length - 1);
         SetTexture();
     }
 
@@ -171,7 +171,7 @@ public class VehicleSelectScreen : BaseScreen
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="adSuccessMessage"></param>
-    private void HandleOnOnAdShown(object sender, AdSuccessMessage adSuccessMessage)
+    private void HandleOnAdShown(object sender, AdSuccessMessage adSuccessMessage)
     {
         // The AdvertManager events reach every subscriber, so only ads this screen asked for
         // count, and a skipped ad unlocks nothing.
@@ -190,7 +190,7 @@ public class VehicleSelectScreen : BaseScreen
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="adErroMessage"></param>
-    private void HandleOnOnAdFailed(object sender, AdErroMessage adErroMessage)
+    private void HandleOnAdFailed(object sender, AdErroMessage adErroMessage)
     {
         if ((BaseScreen)sender != (BaseScreen)this)
         {
@@ -199,13 +199,13 @@ public class VehicleSelectScreen : BaseScreen
     }
 
     /// <summary>
-    /// Returns a count within the range
+    /// Wraps the value into the range from min to max
     /// </summary>
     /// <param name="currentValue"></param>
     /// <param name="min"></param>
     /// <param name="max"></param>
     /// <returns></returns>
-    private static int GetCount(int currentValue, int min, int max)
+    private static int WrapToRange(int currentValue, int min, int max)
     {
         // Trace with min 0 and max 4 (range 5): -1 gives distance 1 and returns 4+1-1 = 4; 5 gives
         // distance |5-4| = 1 and returns 0-1+1 = 0.
