@@ -21,14 +21,14 @@ public class FlyCam : MonoBehaviour {
 		if (WaypointCam.waypoints.Length > 0)
 		{
 			//Calculate the direction for the approximation of the waypoint
-			Vector3 localForwardVector = this.transform.InverseTransformPoint(new Vector3(WaypointCam.waypoints[currentWaypoint].position.x, WaypointCam.waypoints[currentWaypoint].position.y,WaypointCam.waypoints[currentWaypoint].position.z));
+			Vector3 localForwardVector = this.transform.InverseTransformPoint(WaypointCam.waypoints[currentWaypoint].position);
 
 			// The distance test uses the waypoint's local-space position, so this object's scale
 			// changes how close counts as reached.
-			Vector3 calcule = new Vector3(WaypointCam.waypoints[currentWaypoint].position.x, WaypointCam.waypoints[currentWaypoint].position.y, WaypointCam.waypoints[currentWaypoint].position.z);
+			Vector3 waypointPosition = WaypointCam.waypoints[currentWaypoint].position;
 
 			//Calculate rotation
-			Quaternion rotation = Quaternion.LookRotation(calcule-this.transform.position);
+			Quaternion rotation = Quaternion.LookRotation(waypointPosition-this.transform.position);
 
 			//Rotate slowly to avoid wobble
 			transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * rotateSpeed);

@@ -461,7 +461,7 @@ public class MCar : MonoBehaviour {
 	
 			 float force =collision.impactForceSum.magnitude;
 			 
-			 _carSnds.playCrashSnd((float) force);
+			 _carSnds.playCrashSnd(force);
 		}
 		
 		

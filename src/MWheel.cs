@@ -61,7 +61,7 @@ public class MWheel : MonoBehaviour {
 		
 		parent = transform.root.rigidbody;
 		graphic = transform.FindChild("Graphics");
-		wheelCircumference = wheelRadius * 3.1415927f * 2;
+		wheelCircumference = wheelRadius * Mathf.PI * 2;
 		 
 	}
 	
@@ -85,7 +85,7 @@ public class MWheel : MonoBehaviour {
 			compression = (1 - compression);
 			
 			Vector3 up = -cast * compression * suspensionForce;
-			Vector3 wheelVelocity = new Vector3(localVelocity.x, localVelocity.y, localVelocity.z);
+			Vector3 wheelVelocity = localVelocity;
 			wheelVelocity.z = 0;
 			wheelVelocity.x = 0;
 			
@@ -114,7 +114,7 @@ public class MWheel : MonoBehaviour {
 					
 			sideSlip = Mathf.Lerp(side.magnitude / sidewaysSlipForce, Mathf.Abs(sidewaysDifference) * -1 / sidewaysSlipVelocity, sidewaysStiffnessFactor);
 			
-			wheelVelocity = new Vector3(localVelocity.x, localVelocity.y, localVelocity.z);
+			wheelVelocity = localVelocity;
 			wheelVelocity.z = 0;
 			wheelVelocity.y = 0;
 			

@@ -58,9 +58,7 @@ public static class MathExt
 			/// </summary>
 			public static float Atan2Deg(float y, float x)
 			{
-				float Rad2Deg  = 360 / (Mathf.PI * 2);
-		
-				float result = Rad2Deg * Mathf.Atan2(y,x);
+				float result = Mathf.Rad2Deg * Mathf.Atan2(y,x);
 		
 				if(result < 0)
 		        result += 360;
@@ -89,7 +87,7 @@ public static class MathExt
 							sec %= 60;
 				
 											
-							milliseconds = Mathf.FloorToInt(milliseconds/10);
+							milliseconds /= 10;
 				
 							return (min < 10 ? "0" : string.Empty) + min + ":" +
 									(sec < 10 ? "0" : string.Empty) + sec + ":" +

@@ -175,7 +175,7 @@ public class VehicleSelectScreen : BaseScreen
     {
         // The AdvertManager events reach every subscriber, so only ads this screen asked for
         // count, and a skipped ad unlocks nothing.
-        if ((BaseScreen)sender != (BaseScreen)this || adSuccessMessage.WasAdSkipped)
+        if ((BaseScreen)sender != this || adSuccessMessage.WasAdSkipped)
         {
             return;
         }
@@ -192,7 +192,7 @@ public class VehicleSelectScreen : BaseScreen
     /// <param name="adErroMessage"></param>
     private void HandleOnAdFailed(object sender, AdErroMessage adErroMessage)
     {
-        if ((BaseScreen)sender != (BaseScreen)this)
+        if ((BaseScreen)sender != this)
         {
             return;
         }

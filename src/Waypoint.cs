@@ -37,8 +37,7 @@ public class Waypoint : MonoBehaviour
                 if (nextIndex >= rd.waypoints.Length)
                     nextIndex = 0;
 
-                float fromPrev = MathExt.Atan2Deg(rd.waypoints[index].position.x - rd.waypoints[nextIndex].position.x, rd.waypoints[index].position.z - rd.waypoints[nextIndex].position.z);
-                _nextDir = fromPrev;
+                _nextDir = MathExt.Atan2Deg(rd.waypoints[index].position.x - rd.waypoints[nextIndex].position.x, rd.waypoints[index].position.z - rd.waypoints[nextIndex].position.z);
 
             }
         }
